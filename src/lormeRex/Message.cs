@@ -10,6 +10,7 @@ namespace lormeRex
         private static int MSG_ACCOUNT_LEN = 26;
         private static int MSG_PASSWORD_LEN = 34;
         private static int MSG_PACKET_LEN = 2048;
+        private static int MSG_RESP_DATA_LEN = 5120;
 
         // Message type
         private static byte MSG_TYPE_MASK = 0x7F;
@@ -18,7 +19,7 @@ namespace lormeRex
 
         /// <summary>
         /// Returns only the bytes actually used: the marshalled size minus the unused part of the
-        /// fixed 2048-byte data field.
+        /// fixed 5120-byte data field.
         /// </summary>
         public int Msg_BuildResp(byte[] outBuf, MSG_TYPE_EN msgType, MSG_ERROR_CODE_EN errCode, byte[] data, int dataLen)
         {
@@ -47,9 +48,9 @@ namespace lormeRex
 
             int bufLen = common.COM_StructToBytes(st, outBuf);
 
-            // Example: if the struct marshals to 2054 bytes and dataLen is 10, the length sent is
-            // 2054 - 2048 + 10 = 16.
-            return bufLen - MSG_PACKET_LEN + dataLen;
+            // Example: the struct marshals to 5127 bytes, so with a dataLen of 10 the length sent is
+            // 5127 - 5120 + 10 = 17.
+            return bufLen - MSG_RESP_DATA_LEN + dataLen;
         }
 
         public void Msg_BuildReqHead(ref MSG_HEAD_ST head, MSG_TYPE_EN msgType)

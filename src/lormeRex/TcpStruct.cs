@@ -35,7 +35,9 @@ namespace lormeRex {
         MSG_DELETE_GATEWAY,             //0x0e
         MSG_MODIFY_ETHIP,               //0x0f
         MSG_ERROR_TYPE,                 //0x10        MSG_ERROR_TYPE
-        MSG_TOTAL                   //DAP有合法的消息类型
+        MSG_TOTAL,                  //DAP有合法的消息类型
+        MSG_NONE = 0x7F,                //an invalid header: no valid type has this value
+        MSG_IS_RESP = 0x80              //the response bit, outside MSG_TYPE_MASK
     };
 
     //异常消息错误码

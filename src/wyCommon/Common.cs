@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
+using System.Net.Sockets;
 using System.Runtime.InteropServices;
 
 namespace wyCommon
@@ -81,6 +82,21 @@ namespace wyCommon
             Marshal.FreeHGlobal(buffer);
 
             return bytes;
+        }
+
+        /// <summary>
+        /// Reads exactly len bytes into bytes[start]; a connection that the far end closes throws
+        /// as a lost one.
+        /// </summary>
+        public void COM_SocketRecv(Socket socket, byte[] bytes, int start, int len)
+        {
+            while (len > 0)
+            {
+                int n = socket.Receive(bytes, start, len, SocketFlags.None);
+                if (n == 0) throw new SocketException((int)SocketError.ConnectionReset);
+                start += n;
+                len -= n;
+            }
         }
 
         public object COM_BytesToStruct(byte[] bytes, int start, int byteCnt, Type type)
