@@ -307,7 +307,7 @@ namespace Remote {
                 text_sn.Text, text_name.Text, text_ethIp.Text, text_rs485.Text, text_rs232.Text));
             switch ((MSG_ERROR_CODE_EN)resp.errorCode) {
                 case MSG_ERROR_CODE_EN.MSG_OK:
-                    label_msg.Text = "Gateway " + text_sn.Text + " saved";
+                    label_msg.Text = "Gateway " + text_sn.Text + (msgType == MSG_TYPE_EN.MSG_DELETE_GATEWAY ? " deleted" : " saved");
                     break;
                 case MSG_ERROR_CODE_EN.MSG_ERROR_SN_REPEAT:
                     label_msg.Text = "Gateway " + text_sn.Text + " exists already";
@@ -369,6 +369,7 @@ namespace Remote {
             Client_Exchange(message.Msg_BuildGwVpnOffReq(netInfo.sendBuf, gw.sn));
             Gw_VpnClose(gw);
             gw.state = GwState.disconnected;
+            label_msg.Text = "Gateway " + gw.sn + " disconnected";
             Gw_Row(gw);
         }
 
