@@ -50,7 +50,7 @@ namespace Remote {
                 //根据进程ID排除当前进程
                 if (process.Id != current.Id) {
                     //目标进程中获取新开的进程位置
-                    if (Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == current.MainModule.FileName) {
+                    if (Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == process.MainModule.FileName) {
                         //返回另一个进程实例
                         return process;
                     }
