@@ -69,8 +69,8 @@ namespace lormeRex
 
             MSG_ONLINE_ST st;
             st = new MSG_ONLINE_ST();
-            // Role 1 and a cfgTime of zero are fixed for every login this client sends.
-            st.role = 1;
+            // The PC role and a cfgTime of zero are fixed for every login this client sends.
+            st.role = (byte)MSG_CLIENT_ROLE_EN.CLIENT_ROLE_PC;
             st.cfgTime = 0;
             st.version = new byte[MSG_VER_NAME_LEN];
             st.account = new byte[MSG_ACCOUNT_LEN];
