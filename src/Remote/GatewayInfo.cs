@@ -49,7 +49,7 @@ namespace Remote {
 
         public GatewayInfo(GATEWAY_INFO_ST gwInfo, VspcCtrl vspcCtrl, VspcRecvCallBack recvCb, DataTable gwListDb) {
             // Only a state byte of 1 means online. Every other value is treated as offline.
-            if (gwInfo.state == (byte)1) this.state = GwState.online;
+            if (gwInfo.state == 1) this.state = GwState.online;
             else this.state = GwState.offline;
 
             // The wire fields are fixed-width and zero-padded, so the trailing zeros are trimmed.

@@ -53,8 +53,7 @@ namespace wyCommon
                 // trailing space.
                 temp.AppendFormat("{0:x2} ", data[i]);
             }
-            string ret = String.Format("{0}", temp);
-            return ret;
+            return temp.ToString();
         }
 
         /// <summary>
