@@ -61,7 +61,7 @@ namespace lormeRex {
     [StructLayoutAttribute(LayoutKind.Sequential, Pack = 1)]
     public struct MSG_HEAD_ST {
         //消息头
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)] //2个字节  0x5a 0xa5
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)] //2个字节  0xAA 0xBB
         public byte[] tag;                                          //MSG_TAG
         [MarshalAs(UnmanagedType.U1)]
         public byte verCode;                                        //DAP VER CODE
@@ -131,7 +131,7 @@ namespace lormeRex {
 
     //网关信息
     [StructLayoutAttribute(LayoutKind.Sequential, Pack = 1)]
-    public struct GATEWAY_INFO_ST {						//68
+    public struct GATEWAY_INFO_ST {						//102
         /// <summary>
         /// Text fields are fixed-width and zero-padded. A value that fills the whole field has no
         /// terminating zero.
